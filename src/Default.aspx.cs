@@ -501,6 +501,7 @@ namespace Stemplingsur_Weblogg
 
         protected void btnPrint_Click(object sender, EventArgs e)
         {
+            Response.Redirect("ReportPage.aspx");
         }
 
         protected void gvLogg_CustomGroupDisplayText(object sender, ASPxGridViewColumnDisplayTextEventArgs e)

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Stemplingsur_Weblogg.Global" Language="C#" %>
