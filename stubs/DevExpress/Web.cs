@@ -316,11 +316,7 @@ namespace DevExpress.Web
 
     public delegate void PopupWindowCallbackEventHandler(object source, PopupWindowCallbackArgs e);
 
-    public class PopupWindowCallbackArgs : EventArgs
-    {
-        public PopupWindowCallbackArgs(string parameter) { Parameter = parameter; }
-        public string Parameter { get; }
-    }
+    public class PopupWindowCallbackArgs : EventArgs { }
 
     public class PopupControlContentControl : Control { }
 
@@ -334,7 +330,7 @@ namespace DevExpress.Web
         public void RaisePostBackEvent(string eventArgument)
         {
             callback = true;
-            WindowCallback?.Invoke(this, new PopupWindowCallbackArgs(eventArgument));
+            WindowCallback?.Invoke(this, new PopupWindowCallbackArgs());
         }
 
         protected override void OnInit(EventArgs e)
