@@ -18,10 +18,7 @@ class Site
 
     public async Task<string> Get(string path)
     {
-        var response = await client.GetAsync(path);
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        Url = response.RequestMessage.RequestUri.AbsolutePath;
-        return await response.Content.ReadAsStringAsync();
+        return await Read(await client.GetAsync(path));
     }
 
     /// <summary>Posts the form of Default.aspx: its hidden, date and checked inputs, then the fields given.</summary>
@@ -36,7 +33,11 @@ class Site
         }
         foreach (var (name, value) in fields)
             form[name] = value;
-        var response = await client.PostAsync("Default.aspx", new FormUrlEncodedContent(form));
+        return await Read(await client.PostAsync("Default.aspx", new FormUrlEncodedContent(form)));
+    }
+
+    async Task<string> Read(HttpResponseMessage response)
+    {
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         Url = response.RequestMessage.RequestUri.AbsolutePath;
         return await response.Content.ReadAsStringAsync();
