@@ -62,9 +62,8 @@ namespace Stemplingsur_Weblogg
                 SetViewStatus(viewIndex);
 
                 // RefreshRate is in seconds and the timer takes milliseconds, so 30 becomes 30000.
-                int r = System.Convert.ToInt32(ConfigurationManager.
+                timRefresh.Interval = Convert.ToInt32(ConfigurationManager.
                                                 AppSettings["RefreshRate"]) * 1000;
-                timRefresh.Interval = r;
                 timRefresh.Enabled = true;
             }
         }
@@ -83,7 +82,7 @@ namespace Stemplingsur_Weblogg
             // does nothing.
             if (e.Parameters == "Getdata")
             {
-                Session["Data"] = (GetWebLogg(ApiKey, _status));
+                Session["Data"] = GetWebLogg(ApiKey, _status);
 
                 gvLogg.DataSource = Session["Data"];
                 gvLogg.DataBind();
@@ -224,9 +223,9 @@ namespace Stemplingsur_Weblogg
             RestClient _client = new RestClient(ServerUrl);
             RestRequest _request;
 
-            // Inn and the zero status both use the Users endpoint; other statuses except Ut return
+            // Inn and Udefinert (Alle) both use the Users endpoint; other statuses except Ut return
             // null with no request made.
-            if (status == StemplingStatus.Inn || status == 0)
+            if (status == StemplingStatus.Inn || status == StemplingStatus.Udefinert)
             {
                 _request = new RestRequest()
                 {
@@ -261,7 +260,7 @@ namespace Stemplingsur_Weblogg
                 if (response.StatusCode == HttpStatusCode.OK)
                 {   
                     List<Employee> _result =
-                        (List<Employee>)JsonConvert.DeserializeObject(response.Content, typeof(List<Employee>));
+                        JsonConvert.DeserializeObject<List<Employee>>(response.Content);
 
                     // Workers with no clock entries are dropped before the log is built, so no row
                     // is made for them.
@@ -303,7 +302,7 @@ namespace Stemplingsur_Weblogg
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     List<Employee> _result =
-                        (List<Employee>)JsonConvert.DeserializeObject(response.Content, typeof(List<Employee>));
+                        JsonConvert.DeserializeObject<List<Employee>>(response.Content);
 
                     return BuildCrewList(_result);
                 }
@@ -327,10 +326,10 @@ namespace Stemplingsur_Weblogg
                     {
                         EmployeeNumber = item.EmployeeNumber,
                         Name = (item.Name == null ? "Slettet medarbeider" : item.Name),
-                        EmployerName = item?.EmployerName,
-                        EmployerOrgNumber = item?.EmployerOrgNumber,
-                        BirthDate = item?.BirthDate == new DateTime(1899, 12, 30) ? "-/-" : item?.BirthDate.ToShortDateString(),
-                        HMSCardNumber = item?.HMSCardNumber,
+                        EmployerName = item.EmployerName,
+                        EmployerOrgNumber = item.EmployerOrgNumber,
+                        BirthDate = item.BirthDate == new DateTime(1899, 12, 30) ? "-/-" : item.BirthDate.ToShortDateString(),
+                        HMSCardNumber = item.HMSCardNumber,
                         TimestampInn = DateTime.Parse(entry.TimestampInn).ToString("dd.MM.yyyy - HH:mm"),
                         TimestampOut = (DateTime.Parse(entry.TimestampOut).Year != 1899) ? DateTime.Parse(entry.TimestampOut).ToString("dd.MM.yyyy - HH:mm") : String.Empty,
                     };
@@ -364,7 +363,7 @@ namespace Stemplingsur_Weblogg
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     ApkVersion _result =
-                        (ApkVersion)JsonConvert.DeserializeObject(response.Content, typeof(ApkVersion));
+                        JsonConvert.DeserializeObject<ApkVersion>(response.Content);
                     // LastUpdate records when this check ran, not any time from the server.
                     _result.LastUpdate = DateTime.Now;
                     return _result;
@@ -406,16 +405,14 @@ namespace Stemplingsur_Weblogg
                         continue;
                     }
                 }
+                WebloggType _line = new WebloggType()
                 {
-                    WebloggType _line = new WebloggType()
-                    {
-                        eId = _eid,
-                        Name = _name,
-                        Id = ++_counter,
-                        Status = 0,
-                    };
-                    _result.Add(_line);
-                }
+                    eId = _eid,
+                    Name = _name,
+                    Id = ++_counter,
+                    Status = 0,
+                };
+                _result.Add(_line);
             }
 
             // Get all employees that is clocked in or clocked out
@@ -467,7 +464,7 @@ namespace Stemplingsur_Weblogg
 
             // Sortert på navn og status.
             Session["LastUpdate"] =
-                (string.Format("Sist oppdatert Kl: {0}", DateTime.Now.ToLongTimeString()));
+                string.Format("Sist oppdatert Kl: {0}", DateTime.Now.ToLongTimeString());
             // Sort is by name, then status, so a worker's rows sit together.
             return _result.OrderBy(x => x.Name).ThenBy(xx => xx.Status).ToList();
         }
@@ -493,7 +490,7 @@ namespace Stemplingsur_Weblogg
             if (label != null)
             {
                 label.Text =
-                    (string.Format("Sist oppdatert Kl: {0}", DateTime.Now.ToLongTimeString())); ;
+                    string.Format("Sist oppdatert Kl: {0}", DateTime.Now.ToLongTimeString());
             }
         }
 
