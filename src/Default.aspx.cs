@@ -292,10 +292,10 @@ namespace Stemplingsur_Weblogg
             };
 
             // Month and day are not zero-padded, so 5 March 2024 is sent as "2024-3-5".
-            string date2 = $"{date.Year}-{date.Month}-{date.Day}";
+            string dateParameter = $"{date.Year}-{date.Month}-{date.Day}";
 
             _request.AddParameter("apiKey", apiKey, ParameterType.UrlSegment);
-            _request.AddParameter("date", date2, ParameterType.QueryString);
+            _request.AddParameter("date", dateParameter, ParameterType.QueryString);
             try
             {
                 IRestResponse response = _client.Execute(_request);
@@ -322,7 +322,7 @@ namespace Stemplingsur_Weblogg
             {
                 foreach (var entry in item.TimeClockLog)
                 {
-                    CrewItem lines = new CrewItem()
+                    CrewItem line = new CrewItem()
                     {
                         EmployeeNumber = item.EmployeeNumber,
                         Name = (item.Name == null ? "Slettet medarbeider" : item.Name),
@@ -334,7 +334,7 @@ namespace Stemplingsur_Weblogg
                         TimestampOut = (DateTime.Parse(entry.TimestampOut).Year != 1899) ? DateTime.Parse(entry.TimestampOut).ToString("dd.MM.yyyy - HH:mm") : String.Empty,
                     };
 
-                    _data.Add(lines);
+                    _data.Add(line);
                 }
             }
             return _data;
@@ -466,7 +466,7 @@ namespace Stemplingsur_Weblogg
             Session["LastUpdate"] =
                 string.Format("Sist oppdatert Kl: {0}", DateTime.Now.ToLongTimeString());
             // Sort is by name, then status, so a worker's rows sit together.
-            return _result.OrderBy(x => x.Name).ThenBy(xx => xx.Status).ToList();
+            return _result.OrderBy(x => x.Name).ThenBy(x => x.Status).ToList();
         }
 
         /// <summary>

@@ -22,10 +22,10 @@ namespace Stemplingsur_Weblogg.Models
                     // Takes the last path segment before the file name, e.g.
                     // ".../apk/1.2.3/app.apk" gives "1.2.3". A URL needs at least two slashes, or
                     // Substring throws.
-                    int a = ApkUrl.LastIndexOf('/');
-                    int b = ApkUrl.Substring(0, a).LastIndexOf('/') + 1;
-                    int length = a - b;
-                    ver = ApkUrl.Substring(b, length);
+                    int lastSlash = ApkUrl.LastIndexOf('/');
+                    int start = ApkUrl.Substring(0, lastSlash).LastIndexOf('/') + 1;
+                    int length = lastSlash - start;
+                    ver = ApkUrl.Substring(start, length);
                 }
                 return "Android versjon : " + ver;
             }
