@@ -470,8 +470,7 @@ namespace Stemplingsur_Weblogg
         }
 
         /// <summary>
-        /// Clears all grouping columns created by the user. 
-        /// Does not remove grouping defined by default grouping settings.
+        /// Clears all grouping columns, those set by the default grouping included.
         /// </summary>
         private void ClearAllGrouping()
         {

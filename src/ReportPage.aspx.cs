@@ -14,7 +14,7 @@ namespace Stemplingsur_Weblogg
             // clock-in log report.
             string reportType = Request.QueryString["report"];
 
-             XtraReport report;
+            XtraReport report;
             if (reportType == "crewlist")
             {
                 report = new ReportCrewlist();

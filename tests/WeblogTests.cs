@@ -4,9 +4,9 @@ using Xunit;
 namespace Stemplingsur_Weblogg.Tests;
 
 /// <summary>
-/// The jobs of the weblog page and its reports, over HTTP against the site and the API stand-in's
-/// data file (stubs/TimeClockApi/timeclock.json) that run.sh starts; Web.config gives view Alle and
-/// no grouping.
+/// What a user does on the weblog page and its reports, over HTTP against the site and the API
+/// stand-in's data file (stubs/TimeClockApi/timeclock.json) that run.sh starts; Web.config gives view
+/// Alle and no grouping.
 /// </summary>
 public class WeblogTests
 {

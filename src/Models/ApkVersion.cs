@@ -20,8 +20,8 @@ namespace Stemplingsur_Weblogg.Models
                 if (!string.IsNullOrEmpty(ApkUrl))
                 {
                     // Takes the last path segment before the file name, e.g.
-                    // ".../apk/1.2.3/app.apk" gives "1.2.3". A URL needs at least two slashes, or
-                    // Substring throws.
+                    // ".../apk/1.2.3/app.apk" gives "1.2.3". A URL with no slash makes Substring
+                    // throw.
                     int lastSlash = ApkUrl.LastIndexOf('/');
                     int start = ApkUrl.Substring(0, lastSlash).LastIndexOf('/') + 1;
                     int length = lastSlash - start;
@@ -33,7 +33,6 @@ namespace Stemplingsur_Weblogg.Models
         public bool NeedUpdate {
             get {
                 bool retVal = true;
-                var tst = LastUpdate;
                 // Elapsed time uses local time, so LastUpdate is compared as local time too.
                 var elapsed = DateTime.Now - LastUpdate;
                 // Exactly one hour or less counts as fresh; anything over one hour asks for an

@@ -13,10 +13,10 @@ namespace Stemplingsur_Weblogg.Models
     public class WebloggType
     {
         public int Id { get; set; }
+        public int eId { get; set; }
         /// <summary>
         /// Status stays a plain int, so it can hold values outside the enum.
         /// </summary>
-        public int eId { get; set; }
         public int Status { get; set; } // 1=inn, 2=ut 3= complete 4=ekstern
         public string Name { get; set; } // Ansattnavn
         public string TimestampInn { get; set; } // Inntid
