@@ -80,7 +80,7 @@ public class WeblogTests
     public async Task CrewListOfADayHasARowPerClockEntry()
     {
         var site = new Site();
-        string page = await CrewListCallback(site, "2026-12-10");
+        await CrewListCallback(site, "2026-12-10");
 
         string[] rows = Site.Report(await site.Get("ReportPage.aspx?report=crewlist"), "DetailBand");
         Assert.Equal(4, rows.Length);
@@ -117,13 +117,12 @@ public class WeblogTests
     }
 
     /// <summary>Picks a date in the popup and presses OK: the popup's callback, then its redirect.</summary>
-    static async Task<string> CrewListCallback(Site site, string date)
+    static async Task CrewListCallback(Site site, string date)
     {
         string page = await site.Get("Default.aspx");
         Assert.Contains("popCrewListDate.PerformCallback(&#39;&#39;)", page);
         page = await site.PostBack(page, ("dteCrewListDate", date), ("__EVENTTARGET", "popCrewListDate"), ("__EVENTARGUMENT", ""));
         Assert.Contains("\"cp_redirect\":true", page);
         Assert.Contains("window.location.href = 'ReportPage.aspx?report=crewlist'", page);
-        return page;
     }
 }
